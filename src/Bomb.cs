@@ -1,0 +1,91 @@
+using UnityEngine;
+
+/// <summary>
+/// Бомба. Носитель этого оружия атакует взрывом. Неожиданно, да?
+/// </summary>
+public class Bomb : IWeapon
+{
+    private float _damageRadius;
+    private ObjectBase _owner;
+    private GameObject _explodePref;
+
+    //радиус поражения * _effectiveRadiusPercent = полный урон (если цель ближе этого радиуса,
+    //то урон будет максимальным)
+    public const float effectiveRadiusPercent = 0.5f;
+
+    private float _explosionForceFactor = 1.5f;
+
+    public Bomb(float dmgRadius, ObjectBase owner, GameObject explodePref)
+    {
+        _damageRadius = dmgRadius;
+        _owner = owner;
+        _explodePref = explodePref;
+    }
+
+    /// <summary>
+    /// Targets within half the radius get factor 500. Beyond that the factor is distance/maxRadius:
+    /// radius 10 and distance 8 gives 0.8.
+    /// </summary>
+    private float GetDamageFactor(float distance, float maxRadius)
+        {
+            float factor = 0f;
+            float minRadius = maxRadius * 0.5f;
+
+            if (distance <= minRadius)
+            {
+                factor = 500f;
+            }
+            else
+            {
+                factor = distance/maxRadius;
+            }
+
+            return factor;
+        }
+
+    public void Shoot(int damage)
+    {
+        var explode = GameObject.Instantiate(_explodePref, _owner.transform.position, _owner.transform.rotation);
+
+        var colliders = Physics.OverlapSphere(_owner.transform.position, _damageRadius);
+
+        for (int i = 0; i < colliders.Length; i++)
+        {
+            //не наносим урон владельцу оружия
+            if (colliders[i].transform.root.GetComponent<ObjectBase>() == _owner)
+            {
+                continue;
+            }
+
+            var target = colliders[i].transform.root.GetComponent<IDamage>();
+            var rb = colliders[i].transform.root.GetComponent<Rigidbody>();
+            if (rb != null)
+            {
+                // Force is applied before the team check, so teammates are pushed even when they
+                // take no damage.
+                rb.AddExplosionForce(damage * _explosionForceFactor, explode.transform.position, _damageRadius);
+            }
+
+            if (target != null)
+            {
+                //наносим урон только по вражеским командам
+                var otherObject = colliders[i].transform.root.GetComponent<ITeam>();
+                var owner = _owner.GetComponent<ITeam>();
+                // Distance is measured to the collider's own transform, not the root.
+                var distance = (_owner.transform.position - colliders[i].transform.position).magnitude;
+                float actualDamage = damage * GetDamageFactor(distance, _damageRadius);
+
+                //дружественный огонь если в конфиге выключен FF
+                if (otherObject != null && owner != null && 
+                    otherObject.ObjectTeam == owner.ObjectTeam && 
+                    target.friendlyFire == false)
+                {
+                    continue;
+                }
+
+                // The cast to int truncates, so 0.8 × 7 = 5.6 deals 5.
+                target.GetDamage((int)actualDamage, _owner);
+            }
+        }
+    }
+}
