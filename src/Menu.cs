@@ -110,5 +110,6 @@ public class Menu : MonoBehaviour
 
 	public void ExitGame()
 	{
+		Application.Quit();
 	}
 }

@@ -388,9 +388,8 @@ public class Robot : ObjectBase, IDamage
 	}
 	public void Acceleration()
 	{
-		// Ignores only an active boost; the acceleration cooldown is not checked here, so callers
-		// must check curAccelerationCD.
-		if (acceleration)
+		// Blocked during an active boost and while the acceleration cooldown runs.
+		if (acceleration || curAccelerationCD > 0)
 			return;
 
 		acceleration = true;

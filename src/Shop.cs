@@ -63,14 +63,14 @@ public class Shop : MonoBehaviour
     }
 
     /// <summary>
-    /// Money equal to the price still counts as not enough. With 300 money, a 300 item is refused
-    /// and only a price of 299 or less passes.
+    /// Money equal to the price is enough. With 300 money, a 300 item passes and a 301 item is
+    /// refused.
     /// </summary>
     public static bool NotHaveMoney(int price)          //не хватает ли денег на покупку
     {
         bool notHave = true;
 
-        if (price < PlayerData.Money) notHave = false;
+        if (price <= PlayerData.Money) notHave = false;
 
         return notHave;
     }
