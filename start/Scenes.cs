@@ -16,11 +16,12 @@ namespace GameStart
             Engine.AddScene(ScenesManager.gameSceneIndex, "Game", Game);
         }
 
-        static void MainCamera(Vector3 position)
+        static GameObject MainCamera(Vector3 position)
         {
             var cam = Make.Obj("Main Camera", null, position);
             cam.tag = "MainCamera";
             cam.AddComponent<Camera>();
+            return cam;
         }
 
         static Image LoadingBar(Transform canvas, ScenesManager scenes)
@@ -138,8 +139,7 @@ namespace GameStart
 
         static void Game()
         {
-            MainCamera(new Vector3(0, 30, -45));
-            GameObject.Find("Main Camera").AddComponent<ShakeEffect>();
+            MainCamera(new Vector3(0, 30, -45)).AddComponent<ShakeEffect>();
             Make.Obj("CamObjectModePoint", null, new Vector3(0, 4, -8)).transform.rotation = Quaternion.Euler(15, 0, 0);
             Make.Add<AchievsManager>("AchievsManager");
             var gc = Make.Add<GameController>("GameController");

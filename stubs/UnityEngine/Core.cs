@@ -166,7 +166,6 @@ namespace UnityEngine
     public class AsyncOperation
     {
         public float progress { get; internal set; }
-        public bool isDone { get; internal set; }
         internal int sceneIndex;
     }
 

@@ -16,7 +16,6 @@ namespace UnityEngine
         internal class SceneData
         {
             public int buildIndex = -1;
-            public string name = string.Empty;
             public readonly List<GameObject> objects = new List<GameObject>();
             public readonly List<Behaviour> behaviours = new List<Behaviour>();
         }
@@ -135,7 +134,7 @@ namespace UnityEngine
         static void Switch(int index)
         {
             Unload();
-            active = new SceneData { buildIndex = index, name = scenes[index].Key };
+            active = new SceneData { buildIndex = index };
             buildingScene = true;
             try
             {
@@ -228,7 +227,6 @@ namespace UnityEngine
                 {
                     var op = loading;
                     op.progress = 1f;
-                    op.isDone = true;
                     Switch(op.sceneIndex);
                 }
             }
@@ -350,6 +348,10 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Adds the component without messages; a RectTransform replaces the Transform of a UI
+        /// object that has no children yet.
+        /// </summary>
         static Component Attach(GameObject go, Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
@@ -362,12 +364,10 @@ namespace UnityEngine
                 t.localRotation = old.localRotation;
                 t.localScale = old.localScale;
                 t.parentTransform = old.parentTransform;
-                t.children = old.children;
                 if (t.parentTransform != null)
                 {
                     t.parentTransform.children[t.parentTransform.children.IndexOf(old)] = t;
                 }
-                t.children.ForEach(child => child.parentTransform = t);
                 go.components[0] = t;
                 return t;
             }

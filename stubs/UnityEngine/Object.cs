@@ -76,7 +76,7 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             var found = new List<T>();
-            foreach (var go in Engine.active.objects.ToArray())
+            foreach (var go in Engine.active.objects)
             {
                 if (!go.activeInHierarchy)
                 {

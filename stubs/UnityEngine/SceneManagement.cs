@@ -5,14 +5,13 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public int buildIndex { get; internal set; }
-        public string name { get; internal set; }
     }
 
     public static class SceneManager
     {
         public static Scene GetActiveScene()
         {
-            return new Scene { buildIndex = Engine.active.buildIndex, name = Engine.active.name };
+            return new Scene { buildIndex = Engine.active.buildIndex };
         }
 
         public static void LoadScene(int sceneBuildIndex)
