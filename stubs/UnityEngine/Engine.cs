@@ -108,18 +108,7 @@ namespace UnityEngine
         /// </summary>
         public static void Unload()
         {
-            var all = active.behaviours.ToArray();
-            foreach (var b in all)
-            {
-                Disable(b);
-            }
-            foreach (var b in all)
-            {
-                if (b.awakened)
-                {
-                    Send(b, "OnDestroy");
-                }
-            }
+            Teardown(active.behaviours.ToArray());
             foreach (var go in active.objects)
             {
                 go.destroyed = true;
@@ -144,13 +133,7 @@ namespace UnityEngine
             {
                 buildingScene = false;
             }
-            foreach (var b in active.behaviours.ToArray())
-            {
-                if (!b.IsDestroyed && b.gameObject.activeInHierarchy)
-                {
-                    Enable(b);
-                }
-            }
+            EnableActive(active.behaviours.ToArray());
         }
 
         /// <summary>
@@ -310,6 +293,38 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Awake and OnEnable for those whose object is active in the hierarchy.
+        /// </summary>
+        static void EnableActive(IEnumerable<Behaviour> behaviours)
+        {
+            foreach (var b in behaviours)
+            {
+                if (b.gameObject.activeInHierarchy)
+                {
+                    Enable(b);
+                }
+            }
+        }
+
+        /// <summary>
+        /// OnDisable for all, then OnDestroy for those that were awakened.
+        /// </summary>
+        static void Teardown(IList<Behaviour> all)
+        {
+            foreach (var b in all)
+            {
+                Disable(b);
+            }
+            foreach (var b in all)
+            {
+                if (b.awakened)
+                {
+                    Send(b, "OnDestroy");
+                }
+            }
+        }
+
         static List<Behaviour> BehavioursIn(GameObject go, List<Behaviour> found = null)
         {
             found = found ?? new List<Behaviour>();
@@ -335,16 +350,13 @@ namespace UnityEngine
             {
                 return;
             }
-            foreach (var b in BehavioursIn(go))
+            if (value)
             {
-                if (!value)
-                {
-                    Disable(b);
-                }
-                else if (b.gameObject.activeInHierarchy)
-                {
-                    Enable(b);
-                }
+                EnableActive(BehavioursIn(go));
+            }
+            else
+            {
+                BehavioursIn(go).ForEach(Disable);
             }
         }
 
@@ -413,13 +425,7 @@ namespace UnityEngine
             }
             if (Live(copy) && copy.activeInHierarchy)
             {
-                foreach (var b in BehavioursIn(copy))
-                {
-                    if (b.gameObject.activeInHierarchy)
-                    {
-                        Enable(b);
-                    }
-                }
+                EnableActive(BehavioursIn(copy));
             }
             return map[original];
         }
@@ -513,17 +519,7 @@ namespace UnityEngine
             {
                 all.Add((Behaviour)obj);
             }
-            foreach (var b in all)
-            {
-                Disable(b);
-            }
-            foreach (var b in all)
-            {
-                if (b.awakened)
-                {
-                    Send(b, "OnDestroy");
-                }
-            }
+            Teardown(all);
             foreach (var b in all)
             {
                 b.gameObject.scene.behaviours.Remove(b);
@@ -555,22 +551,7 @@ namespace UnityEngine
 
         internal static List<Collider> LiveColliders()
         {
-            var found = new List<Collider>();
-            foreach (var go in active.objects)
-            {
-                if (go.activeInHierarchy)
-                {
-                    foreach (var c in go.components)
-                    {
-                        var col = c as Collider;
-                        if (col != null && col.enabled)
-                        {
-                            found.Add(col);
-                        }
-                    }
-                }
-            }
-            return found;
+            return new List<Collider>(Object.FindObjectsOfType<Collider>()).FindAll(c => c.enabled);
         }
 
         /// <summary>
