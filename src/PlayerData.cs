@@ -115,7 +115,8 @@ public static class PlayerData {
 	}
 
 	/// <summary>
-	/// Resets to a new-player state; the starting robot stays owned when RobotsList has it.
+	/// Resets to a new-player state; the four stats are at level 0, and the starting robot stays
+	/// owned and selected when RobotsList has it.
 	/// </summary>
 	public static void ClearData()
 	{
@@ -129,10 +130,15 @@ public static class PlayerData {
         _achievements.Clear();
 		ResetStats();
 		Stats.Clear();
+        Stats.Add(AccelerationTime_stat.Id, AccelerationTime_stat);
+        Stats.Add(ExplodeRadius_stat.Id, ExplodeRadius_stat);
+        Stats.Add(TimeAfterSuicide_stat.Id, TimeAfterSuicide_stat);
+        Stats.Add(TimeAfterDestroy_stat.Id, TimeAfterDestroy_stat);
 
         if (RobotsList.Robots.ContainsKey(startRobotId))
         {
             AddNewRobotData(RobotsList.Robots[startRobotId]);
+            SelectRobot(RobotsList.Robots[startRobotId]);
         }
 
 	}
@@ -262,14 +268,8 @@ public static class PlayerData {
 
 	public static void LoadPlayerData()
 	{
-        // ClearData also empties Stats, so the Add calls below do not throw on duplicate keys when
-        // loading again.
+        // ClearData also puts the four stats back in Stats, at level 0, and selects the starting robot.
         ClearData();
-
-        Stats.Add(AccelerationTime_stat.Id, AccelerationTime_stat);
-        Stats.Add(ExplodeRadius_stat.Id, ExplodeRadius_stat);
-        Stats.Add(TimeAfterSuicide_stat.Id, TimeAfterSuicide_stat);
-        Stats.Add(TimeAfterDestroy_stat.Id, TimeAfterDestroy_stat);
 
 		if (PlayerPrefs.HasKey("Money"))
 		{
@@ -326,7 +326,7 @@ public static class PlayerData {
         if (PlayerPrefs.HasKey("SelectedRobot"))
         {
             int id = PlayerPrefs.GetInt("SelectedRobot");
-            // A saved robot id no longer in RobotsList leaves SelectedRobot unchanged.
+            // A saved robot id no longer in RobotsList leaves the starting robot that ClearData selected.
             if (RobotsList.Robots.ContainsKey(id))
             {
                 SelectedRobot = RobotsList.Robots[id];
@@ -334,7 +334,7 @@ public static class PlayerData {
         }
         else
         {
-            // The starting robot is only owned and selected when no selection was ever saved.
+            // With no selection ever saved, the starting robot stays owned and selected, as ClearData left it.
             if (RobotsList.Robots.ContainsKey(startRobotId))
             {
                 Robot robot = RobotsList.Robots[startRobotId];

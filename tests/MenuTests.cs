@@ -172,10 +172,17 @@ public class MenuTests : Play
     [Fact]
     public void ResetButtonSavesANewPlayerAndTheRKeyClearsProgress()
     {
-        Run("key M", "tap OpenShop", "tap btn_buyStat1", "tap btn_confirmYes", "tap BackToMenu", "tap ResetPlayerData");
+        Run("key M", "tap OpenShop", "tap btn_next", "tap btn_buy", "tap btn_confirmYes", "tap btn_use",
+            "tap btn_buyStat1", "tap btn_confirmYes", "tap BackToMenu", "tap ResetPlayerData",
+            "tap OpenShop", "tap btn_buyStat1");
+        Assert.Contains("Out of money", UIShop.Instance.txt_confirmQuestion.text);
         Restart();
         Assert.Equal(0, PlayerData.Money);
         Assert.Equal(0, PlayerData.AccelerationTime_stat.CurLvl);
+        Run("tap StartGame", "wait 0.5");
+        Assert.Equal(1, Player.prefabID);
+
+        Restart();
 
         Run("key M", "key R", "wait 0.1");
         Assert.Contains("txt_money: 0", Screen());
