@@ -109,15 +109,62 @@ namespace GameStart
                     var robot = (Robot)b;
                     Console.WriteLine("robot " + robot.Id + " " + robot.Name + (robot == GameController.playerRobot ? " (player) " : " ") + robot.ObjectTeam
                         + " at " + robot.transform.position + " hp " + robot.hitPointsLeft + "/" + robot.HitPoints
-                        + (robot.gettedFlag != null ? " carrying the " + robot.gettedFlag.ObjectTeam + " flag" : ""));
+                        + (robot.gettedFlag != null ? " carrying the " + robot.gettedFlag.ObjectTeam + " flag" : "")
+                        + (UIGame.Instance != null && UIGame.Instance.hpBar.TryGetValue(robot.Id, out HpBar bar) && bar.gameObject.activeInHierarchy ? " hp bar " + Printed(bar.img.fillAmount) : "")
+                        + Marker(robot));
                 }
                 else if (b is Flag)
                 {
                     var flag = (Flag)b;
                     string where = flag.flagPoint != null ? "on the " + flag.flagPoint.ObjectTeam + " flag point" : flag.transform.parent != null ? "carried" : "loose";
-                    Console.WriteLine("flag " + flag.ObjectTeam + " at " + flag.transform.position + " " + where);
+                    Console.WriteLine("flag " + flag.ObjectTeam + " at " + flag.transform.position + " " + where + Marker(flag));
+                }
+                else if (b is FlagPoint)
+                {
+                    Console.WriteLine("flag point " + ((FlagPoint)b).ObjectTeam + " at " + b.transform.position + Marker(b));
+                }
+                else if (b is BombVisualSensor sensor && sensor.owner == GameController.playerRobot && sensor.partOfDamageSensor.emission.enabled)
+                {
+                    Console.WriteLine("bomb sensor: circles " + Printed(sensor.fullDamageSensor.main.startSize) + " and " + Printed(sensor.partOfDamageSensor.main.startSize));
+                }
+                else if (b is ScenesManager scenes && scenes.loadingBar.activeInHierarchy)
+                {
+                    Console.WriteLine("loading bar: " + Printed(scenes.img_bar.fillAmount));
+                }
+                else if (b is UIShop shop && UIMenu.Instance.shopPanel.activeInHierarchy)
+                {
+                    Console.WriteLine("shop points: hp " + Points(shop.img_hpPoints, shop.sprite_hpPoint) + ", speed " + Points(shop.img_speedPoints, shop.sprite_speedPoint)
+                        + ", power " + Points(shop.img_powerPoints, shop.sprite_powerPoint));
                 }
             }
+            if (Camera.main != null)
+            {
+                Console.WriteLine("camera at " + Camera.main.transform.position);
+            }
+        }
+
+        static string Printed(float value)
+        {
+            return value.ToString("0.##", CultureInfo.InvariantCulture);
+        }
+
+        static int Points(Image[] points, Sprite full)
+        {
+            return Array.FindAll(points, p => p.overrideSprite == full).Length;
+        }
+
+        /// <summary>
+        /// The minimap marker of an object: its sprite's name and its colour as r, g, b.
+        /// </summary>
+        static string Marker(Component obj)
+        {
+            var target = obj.GetComponent<MinimapTarget>();
+            if (target == null || target.render == null)
+            {
+                return "";
+            }
+            var c = target.render.color;
+            return " marker " + target.render.sprite.name + " (" + Printed(c.r) + ", " + Printed(c.g) + ", " + Printed(c.b) + ")";
         }
     }
 }
