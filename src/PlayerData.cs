@@ -323,6 +323,7 @@ public static class PlayerData {
             TimeAfterSuicide_stat.CurLvl = PlayerPrefs.GetInt("Stat_respawnTimeAfterSuicide");
         }
 
+        // With no selection ever saved, the starting robot stays owned and selected, as ClearData left it.
         if (PlayerPrefs.HasKey("SelectedRobot"))
         {
             int id = PlayerPrefs.GetInt("SelectedRobot");
@@ -330,16 +331,6 @@ public static class PlayerData {
             if (RobotsList.Robots.ContainsKey(id))
             {
                 SelectedRobot = RobotsList.Robots[id];
-            }
-        }
-        else
-        {
-            // With no selection ever saved, the starting robot stays owned and selected, as ClearData left it.
-            if (RobotsList.Robots.ContainsKey(startRobotId))
-            {
-                Robot robot = RobotsList.Robots[startRobotId];
-                AddNewRobotData(robot);
-                SelectRobot(robot);
             }
         }
 

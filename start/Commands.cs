@@ -148,7 +148,10 @@ namespace GameStart
             return value.ToString("0.##", CultureInfo.InvariantCulture);
         }
 
-        static int Points(Image[] points, Sprite full)
+        /// <summary>
+        /// How many of a row of shop points show the full sprite.
+        /// </summary>
+        public static int Points(Image[] points, Sprite full)
         {
             return Array.FindAll(points, p => p.overrideSprite == full).Length;
         }

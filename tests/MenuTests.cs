@@ -1,7 +1,7 @@
 using System.Linq;
+using GameStart;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -23,11 +23,6 @@ public class MenuTests : Play
         Assert.Contains("txt_money: 700", Screen());
     }
 
-    static int Points(Image[] points, Sprite full)
-    {
-        return points.Count(p => p.overrideSprite == full);
-    }
-
     [Fact]
     public void ShopWalksTheRobotsListAndHidesTheArrowsAtItsEnds()
     {
@@ -35,7 +30,7 @@ public class MenuTests : Play
         var first = Screen();
         Assert.Contains("txt_robotName: Rover", first);
         Assert.DoesNotContain("[btn_prev]", first);
-        Assert.Equal(5, Points(UIShop.Instance.img_hpPoints, UIShop.Instance.sprite_hpPoint));
+        Assert.Equal(5, Commands.Points(UIShop.Instance.img_hpPoints, UIShop.Instance.sprite_hpPoint));
 
         Run("tap btn_next", "tap btn_next");
         var last = Screen();
@@ -45,7 +40,7 @@ public class MenuTests : Play
 
         Run("tap btn_prev");
         Assert.Contains("txt_robotDesc: Fast and light, a small bomb.", Screen());
-        Assert.Equal(7, Points(UIShop.Instance.img_speedPoints, UIShop.Instance.sprite_speedPoint));
+        Assert.Equal(7, Commands.Points(UIShop.Instance.img_speedPoints, UIShop.Instance.sprite_speedPoint));
     }
 
     [Fact]
