@@ -298,6 +298,10 @@ public class RoundTests : Play
         Run("wait 0.2");
 
         Assert.NotEqual(before, camera.position);
+        Run("wait 2");
+        var shaken = camera.position;
+        Run("wait 0.3");
+        Assert.Equal(shaken, camera.position);
         foreach (var sound in new[] { "FlagTakeAway", "Acceleration", "Suicide", "Destroy" })
         {
             Assert.Contains("sound: " + sound, Output);
