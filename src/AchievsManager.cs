@@ -13,7 +13,7 @@ public class AchievsManager : MonoBehaviour
 	private string prefsFolder = "Achievs";
 
     /// <summary>
-    /// The dictionary is static and shared. It is cleared on load and on destroy of any manager.
+    /// The dictionary is static and shared. It is cleared on load and on destroy of the Instance.
     /// </summary>
     private static Dictionary<int, Achievement> _achievs = new Dictionary<int, Achievement>();
     private GameObject _achieveObj;
@@ -33,20 +33,23 @@ public class AchievsManager : MonoBehaviour
 
     private void Awake()
     {
-        // A second manager does not replace Instance but still reloads the shared dictionary.
+        // A second manager neither replaces Instance nor reloads the shared dictionary.
         if (Instance == null)
 	    {
 	        Instance = this;
-	    }
 
-        LoadData();
+	        LoadData();
+	    }
     }
 
     void OnDestroy()
     {
-        AchievsManager.Achievs.Clear();
+        if (Instance == this)
+        {
+            AchievsManager.Achievs.Clear();
 
-        Instance = null;
+            Instance = null;
+        }
     }
 
 	private void LoadData()
@@ -99,8 +102,11 @@ public class AchievsManager : MonoBehaviour
             _achieveObj.SetActive(true);
         }
 
-        // The panel is hidden after its Animation stops playing.
-        StartCoroutine(AchieveShowTimer(_achieveObj));
+        // The panel is hidden after its Animation stops playing; with no UI there is no panel.
+        if (_achieveObj != null)
+        {
+            StartCoroutine(AchieveShowTimer(_achieveObj));
+        }
     }
 
     public void UpdateAchievsUI()

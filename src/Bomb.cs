@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -23,8 +24,8 @@ public class Bomb : IWeapon
     }
 
     /// <summary>
-    /// Targets within half the radius get factor 500. Beyond that the factor is distance/maxRadius:
-    /// radius 10 and distance 8 gives 0.8.
+    /// Targets within half the radius get factor 1. Beyond that the factor falls to 0 at maxRadius:
+    /// radius 10 and distance 8 gives 0.4.
     /// </summary>
     private float GetDamageFactor(float distance, float maxRadius)
         {
@@ -33,11 +34,11 @@ public class Bomb : IWeapon
 
             if (distance <= minRadius)
             {
-                factor = 500f;
+                factor = 1f;
             }
             else
             {
-                factor = distance/maxRadius;
+                factor = (maxRadius - distance)/(maxRadius - minRadius);
             }
 
             return factor;
@@ -49,8 +50,16 @@ public class Bomb : IWeapon
 
         var colliders = Physics.OverlapSphere(_owner.transform.position, _damageRadius);
 
+        var hitRoots = new List<Transform>();
         for (int i = 0; i < colliders.Length; i++)
         {
+            //каждую цель поражаем один раз, сколько бы коллайдеров у неё ни было
+            if (hitRoots.Contains(colliders[i].transform.root))
+            {
+                continue;
+            }
+            hitRoots.Add(colliders[i].transform.root);
+
             //не наносим урон владельцу оружия
             if (colliders[i].transform.root.GetComponent<ObjectBase>() == _owner)
             {

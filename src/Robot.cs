@@ -263,9 +263,9 @@ public class Robot : ObjectBase, IDamage
 		gettedFlag.flagPoint = null;
 		// The collider stays off while carried so the flag cannot re-trigger pickups.
 		gettedFlag.col.enabled = false;
-		// Assumes an Animator was found in Awake; UpdateAnim checks for null but this call does
-		// not.
-		anim.Play("GetFlag");
+		// A model without an Animator skips the animation, as UpdateAnim does.
+		if (anim != null)
+			anim.Play("GetFlag");
 
 		EventsContainer.CallPickUpFlag(this, gettedFlag);
 	}

@@ -27,8 +27,11 @@ public class ScenesManager : MonoBehaviour
 	{
         // Clears the static handle as well, so Update on a later instance does not read an
         // operation left over from an earlier scene.
-        Instance = null;
-        Checker = null;
+        if (Instance == this)
+        {
+            Instance = null;
+            Checker = null;
+        }
     }
 
 	private void Update()

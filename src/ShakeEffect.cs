@@ -15,7 +15,7 @@ public class ShakeEffect : MonoBehaviour
 
     public float frequency = 0.15f;
 
-    public float decreaseFactor = 0.1f;
+    public float decreaseFactor = 1f;
 
     public float decreaseSlowDownSpeed = 0.9f;
 
@@ -106,27 +106,33 @@ public class ShakeEffect : MonoBehaviour
                 {
                     prevDir = GetRandomDir;
                     prevAngle = GetRandomAngle;
-                    // Moves out by an offset, then back by twice it, so the camera swings to both
-                    // sides of where it was.
+                    // Moves out by an offset, then back by it, so the camera returns to where it
+                    // was after each swing.
                     cam.transform.position += prevDir;
                     cam.transform.eulerAngles += prevAngle;
                     back = true;
                 }
                 else
                 {
-                    cam.transform.position -= prevDir * 2;
-                    cam.transform.eulerAngles -= prevAngle * 2;
+                    cam.transform.position -= prevDir;
+                    cam.transform.eulerAngles -= prevAngle;
                     back = false;
                 }
             }
 
             freqTime -= Time.deltaTime;
-            // The per-frame rate shrinks geometrically: with defaults 0.1*0.9, then 0.1*0.81, and
-            // so on, so decay slows over time and a frame-rate drop changes how long the shake
-            // lasts.
-            curForce -= Time.deltaTime * (decrease *= decreaseSlowDownSpeed);
+            // The rate shrinks by decreaseSlowDownSpeed each second, so decay slows over time at
+            // any frame rate: with defaults the force runs out after about 1.06 s.
+            curForce -= Time.deltaTime * (decrease *= Mathf.Pow(decreaseSlowDownSpeed, Time.deltaTime));
             yield return null;
 		}
+
+        // A swing still out when the force runs out is taken back.
+        if (back)
+        {
+            cam.transform.position -= prevDir;
+            cam.transform.eulerAngles -= prevAngle;
+        }
 
         ResetForce();
         yield return null;

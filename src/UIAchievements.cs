@@ -60,7 +60,7 @@ public class UIAchievements : MonoBehaviour {
 		// SetParent keeps the world scale by default, so the scale is reset here to make the entry
 		// match the prefab size under the group.
 		achievement.transform.localScale = Vector3.one;
-		achievement.transform.localPosition = new Vector3 (achievement.transform.position.x, achievement.transform.position.y, 0);
+		achievement.transform.localPosition = new Vector3 (achievement.transform.localPosition.x, achievement.transform.localPosition.y, 0);
 		//save spawned pref to list
 		achievsList.Add(achievement);
 		//get required components

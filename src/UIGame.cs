@@ -92,7 +92,7 @@ public class UIGame : MonoBehaviour {
 	public void ClearHpBarDictionary() {
 		foreach(KeyValuePair<uint, HpBar> pair in hpBar) {
 			if (pair.Value != null) {
-				Destroy (pair.Value);
+				Destroy (pair.Value.gameObject);
 			}
 		}
 		hpBar.Clear ();

@@ -139,7 +139,7 @@ namespace GameStart
 
         static void Game()
         {
-            MainCamera(new Vector3(0, 30, -45)).AddComponent<ShakeEffect>().decreaseFactor = 4;
+            MainCamera(new Vector3(0, 30, -45)).AddComponent<ShakeEffect>();
             Make.Obj("CamObjectModePoint", null, new Vector3(0, 4, -8)).transform.rotation = Quaternion.Euler(15, 0, 0);
             Make.Add<AchievsManager>("AchievsManager");
             var gc = Make.Add<GameController>("GameController");

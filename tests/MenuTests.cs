@@ -110,6 +110,8 @@ public class MenuTests : Play
         PlayerPrefs.SetInt("Achieve_5", 5);
         PlayerPrefs.SetInt("Achieve_2", 2);
         Restart();
+        Object.Destroy(new GameObject("second").AddComponent<AchievsManager>().gameObject);
+        Run("wait 0.1");
 
         Run("tap OpenAchievements");
         var screen = Screen();
@@ -205,6 +207,7 @@ public class MenuTests : Play
     [Fact]
     public void StartGameShowsTheLoadingBarThenTheGameSceneWithItsMusic()
     {
+        Object.Destroy(new GameObject("second").AddComponent<ScenesManager>().gameObject);
         Run("tap StartGame", "wait 0.05");
         Assert.True(ScenesManager.Instance.loadingBar.activeSelf);
         Assert.InRange(ScenesManager.Instance.img_bar.fillAmount, 0.1f, 0.9f);

@@ -83,10 +83,11 @@ public class RoundTests : Play
         Place(far, -40, -30);
         Place(near, -37, -45);
         Place(mate, -40, -42);
+        far.gameObject.AddComponent<SphereCollider>();
         Run("tap btn_suicide");
 
-        Assert.Equal(far.HitPoints - (int)(300 * 15 / 22f), far.hitPointsLeft);
-        Assert.False(near.gameObject.activeSelf);
+        Assert.Equal(far.HitPoints - (int)(300 * 7 / 11f), far.hitPointsLeft);
+        Assert.Equal(near.HitPoints - 300, near.hitPointsLeft);
         Assert.Equal(mate.HitPoints, mate.hitPointsLeft);
         Assert.False(player.gameObject.activeSelf);
         Assert.NotNull(GameObject.Find("CrashedModel(Clone)"));
@@ -103,6 +104,7 @@ public class RoundTests : Play
         Robot a = Bot(Team.Team_red), b = Bot(Team.Team_red, 1);
         Place(a, -38, -45);
         Place(b, -42, -45);
+        a.hitPointsLeft = b.hitPointsLeft = 300;
 
         Run("tap btn_suicide");
 
@@ -299,9 +301,15 @@ public class RoundTests : Play
 
         Assert.NotEqual(before, camera.position);
         Run("wait 2");
+        Assert.True((camera.position - before).magnitude < 0.001f);
         var shaken = camera.position;
         Run("wait 0.3");
         Assert.Equal(shaken, camera.position);
+        // A shorter shake ends with its swing still out, which is then taken back.
+        camera.GetComponent<ShakeEffect>().decreaseFactor = 4;
+        camera.GetComponent<ShakeEffect>().TestShake();
+        Run("wait 1");
+        Assert.True((camera.position - shaken).magnitude < 0.001f);
         foreach (var sound in new[] { "FlagTakeAway", "Acceleration", "Suicide", "Destroy" })
         {
             Assert.Contains("sound: " + sound, Output);
@@ -323,7 +331,7 @@ public class RoundTests : Play
         Place(mate, -40, -40);
         mate.Suicide();
 
-        Assert.False(player.gameObject.activeSelf);
+        Assert.True(player.hitPointsLeft < player.HitPoints);
     }
 
     [Fact]

@@ -94,6 +94,7 @@ public class RuleTests : Play
         Run("wait 0.1");
         Assert.Same(flag, enemy.gettedFlag);
         Place(enemy, -40, -41);
+        enemy.hitPointsLeft = 300;
         Run("tap btn_suicide");
         Assert.Null(flag.transform.parent);
         Assert.Equal(new Vector3(-40, 0, -41), flag.transform.position);
@@ -124,6 +125,7 @@ public class RuleTests : Play
         Place(player, -40, -45);
         var enemy = Bot(Team.Team_red);
         Place(enemy, -40, -42);
+        player.hitPointsLeft = 1;
         enemy.Suicide();
 
         Assert.InRange(Spawner.ObjectsToRespawn[player.Id].TimeLeft, 34.9f, 35f);
