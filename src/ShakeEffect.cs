@@ -95,8 +95,9 @@ public class ShakeEffect : MonoBehaviour
         bool back = false;
         Vector3 prevDir = Vector3.zero;
         Vector3 prevAngle = Vector3.zero;
-		// Shake starts at force and decays until it reaches zero or below.
-		while (curForce > 0)
+		// Shake starts at force and decays until it reaches zero or below; a swing still out then
+		// is taken back at its next step.
+		while (curForce > 0 || back)
 		{
             if (freqTime <= 0)
             {
@@ -126,13 +127,6 @@ public class ShakeEffect : MonoBehaviour
             curForce -= Time.deltaTime * (decrease *= Mathf.Pow(decreaseSlowDownSpeed, Time.deltaTime));
             yield return null;
 		}
-
-        // A swing still out when the force runs out is taken back.
-        if (back)
-        {
-            cam.transform.position -= prevDir;
-            cam.transform.eulerAngles -= prevAngle;
-        }
 
         ResetForce();
         yield return null;
