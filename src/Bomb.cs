@@ -30,7 +30,7 @@ public class Bomb : IWeapon
     private float GetDamageFactor(float distance, float maxRadius)
         {
             float factor = 0f;
-            float minRadius = maxRadius * 0.5f;
+            float minRadius = maxRadius * effectiveRadiusPercent;
 
             if (distance <= minRadius)
             {

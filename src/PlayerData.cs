@@ -5,7 +5,7 @@ using UnityEngine;
 /// Static store of player progress, kept in PlayerPrefs.
 /// </summary>
 public static class PlayerData {
-	 static int _money = 0;
+	 static int _money = startMoney;
 	 public static int imporvementsCount = 0;
 
 	public static Robot SelectedRobot { get; private set; }
@@ -71,10 +71,10 @@ public static class PlayerData {
     /// Each stat gets an id, a display name, a max level of 5 and a per-level effect; the negative
     /// values shorten respawn times.
     /// </summary>
-    public static StatBase AccelerationTime_stat = new StatBase(1, "Acceleration", 5, 1);
-    public static StatBase ExplodeRadius_stat = new StatBase(2, "Blast radius", 5, 1.5f);
-    public static StatBase TimeAfterSuicide_stat = new StatBase(3, "Suicide prof", 5, -0.5f);
-    public static StatBase TimeAfterDestroy_stat = new StatBase(4, "Immortal machine", 5, -1);
+    public static StatBase AccelerationTime_stat = new StatBase(1, "Acceleration", statMaxLvl, accelTime_perPoint);
+    public static StatBase ExplodeRadius_stat = new StatBase(2, "Blast radius", statMaxLvl, explodeRadius_perPoint);
+    public static StatBase TimeAfterSuicide_stat = new StatBase(3, "Suicide prof", statMaxLvl, respTimeAfterSuicide_perPoint);
+    public static StatBase TimeAfterDestroy_stat = new StatBase(4, "Immortal machine", statMaxLvl, respTimeAfterDestroy_perPoint);
 
     public static Dictionary<int, StatBase> Stats = new Dictionary<int, StatBase>();
 
@@ -121,7 +121,7 @@ public static class PlayerData {
 	public static void ClearData()
 	{
 		// Writes the field directly, skipping the shop refresh in the Money setter.
-		_money = 0;
+		_money = startMoney;
 		Rounds = 0;
 		Kills = 0;
 		Wins = 0;

@@ -18,15 +18,15 @@ public class Robot : ObjectBase, IDamage
 
 	public Color color = Color.white;
 
-	[Range(1, 800)]
+	[Range(1, maxHitPoints)]
     public float base_hitPoints = 1;
     public float hitPointsLeft = 1;
 
-    [Range(1, 900)]
+    [Range(1, maxDamage)]
     public int base_damage = 1;
     public float base_damageRadius = 22;
 
-    [Range(1, 10)]
+    [Range(1, maxMoveSpeed)]
     public float base_moveSpeed = 1;
     public float base_rotateSpeed = 25;
 

@@ -427,9 +427,9 @@ public class Shop : MonoBehaviour
     {
         if (SelectedObject == null) return;
 
-        float hpPointf = (float)SelectedObject.HitPoints / 800;
-        float speedPointf = (float)SelectedObject.MoveSpeed / 10;
-        float powerPointf = (float)SelectedObject.Damage / 900;
+        float hpPointf = SelectedObject.HitPoints / Robot.maxHitPoints;
+        float speedPointf = SelectedObject.MoveSpeed / Robot.maxMoveSpeed;
+        float powerPointf = SelectedObject.Damage / Robot.maxDamage;
 
         UIShop.Instance.SetPointsLevel(hpPointf, UIShop.Instance.img_hpPoints, UIShop.Instance.sprite_hpPoint, UIShop.Instance.sprite_hpEmptyPoint);
         UIShop.Instance.SetPointsLevel(speedPointf, UIShop.Instance.img_speedPoints, UIShop.Instance.sprite_speedPoint, UIShop.Instance.sprite_speedEmptyPoint);
