@@ -108,8 +108,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     public bool ShowIntersitial()
     {
-        bool result = round % showIntersitialsPerRounds == 0 ? true : false;
-        return result;
+        return round % showIntersitialsPerRounds == 0;
     }
 
     /// <summary>
@@ -422,10 +421,6 @@ public class GameController : MonoBehaviour
         float suicideCd = 1 - playerRobot.curSuicideCD / playerRobot.SuicideCD;
         float accelerationCd = 1 - playerRobot.curAccelerationCD / playerRobot.AccelerationCD;
 
-        float hpProc = playerRobot.hitPointsLeft / playerRobot.HitPoints;
-
-        float playerHpBarProc = hpProc * 100;
-
         // Lerp with 8 times deltaTime eases the bars toward the target instead of jumping.
         UIGame.Instance.img_suicide.fillAmount = Mathf.Lerp(UIGame.Instance.img_suicide.fillAmount, suicideCd, Time.deltaTime * 8);
         UIGame.Instance.img_acceleration.fillAmount = Mathf.Lerp(UIGame.Instance.img_acceleration.fillAmount, accelerationCd, Time.deltaTime * 8);
@@ -450,7 +445,7 @@ public class GameController : MonoBehaviour
 
         if (playerToRespawn != null)
         {
-            UIGame.Instance.txt_respawnCd.text = "Respawn in:\n" + ((int)playerToRespawn.TimeLeft).ToString(); ;
+            UIGame.Instance.txt_respawnCd.text = "Respawn in:\n" + ((int)playerToRespawn.TimeLeft).ToString();
         }
 
         // Only active bars are placed, 2.1 units above their robot; bars whose robot is no longer
@@ -748,7 +743,7 @@ public class GameController : MonoBehaviour
             light.color = Color.red;
         }
 
-        AI ai = robot.gameObject.AddComponent<AI>();
+        robot.gameObject.AddComponent<AI>();
         EventsContainer.CallCreateObject(robot);
 
         if (!members.ContainsKey(robot.Id))

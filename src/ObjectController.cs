@@ -79,8 +79,8 @@ public class ObjectController : MonoBehaviour
 
     public static ObjectBase CreateObject(ObjectBase obj, Vector3 position, Quaternion rotation)
     {
-        GameObject obje = Instantiate(obj.gameObject, position, rotation) as GameObject;
-        ObjectBase component = obje.GetComponent<ObjectBase>();
+        GameObject copy = Instantiate(obj.gameObject, position, rotation);
+        ObjectBase component = copy.GetComponent<ObjectBase>();
         AddObject(component);
         return component;
     }

@@ -80,13 +80,9 @@ public static class RewardController
 	/// </summary>
 	public static long GetTimeNowInSeconds()
 	{
-		long tt = 0;
-
 		System.DateTime refDate = new System.DateTime(2000, 1, 1);
 
 		System.DateTime time = System.DateTime.Now;
-		tt = (long)(time - refDate).TotalSeconds;
-
-		return tt;
+		return (long)(time - refDate).TotalSeconds;
 	}
 }

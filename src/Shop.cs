@@ -45,9 +45,7 @@ public class Shop : MonoBehaviour
     {
         // PlayerData.imporvementsCount is incremented before this is called, so the count already
         // includes the purchase just made.
-        bool show = (PlayerData.imporvementsCount % showIntersitialPerASquires == 0) ? true : false;
-
-        return show;
+        return PlayerData.imporvementsCount % showIntersitialPerASquires == 0;
     }
 
     public static bool AlreadyPurchased(int id)         //куплен ли этот объект

@@ -71,7 +71,7 @@ public class UIGame : MonoBehaviour {
 	/// and is replaced. New bars start inactive.
 	/// </summary>
 	public void AddNewHpBar(uint id) {
-		GameObject hpbar = (GameObject)Instantiate (hpBarPrefab.gameObject);
+		GameObject hpbar = Instantiate (hpBarPrefab.gameObject);
 		hpbar.SetActive (false);
 		hpbar.transform.SetParent (hpBarsParent.transform);
 		HpBar hp = hpbar.GetComponent<HpBar> ();
