@@ -13,12 +13,12 @@ public class StatBase
     public float ValuePerLvl = 1f;      //значение на одном уровне
 
     //конструктор
-    public StatBase(int id, string nam, int maxLvl, float valuerPerLvl)
+    public StatBase(int id, string name, int maxLvl, float valuePerLvl)
     {
         Id = id;
-        Name = nam;
+        Name = name;
         MaxLvl = maxLvl;
-        ValuePerLvl = valuerPerLvl;
+        ValuePerLvl = valuePerLvl;
     }
 
     public int CurLvl

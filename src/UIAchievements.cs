@@ -53,7 +53,7 @@ public class UIAchievements : MonoBehaviour {
 	/// Opened and closed entries differ only in their background colour. The prefab needs children
 	/// named txt_name, txt_desc and img.
 	/// </summary>
-	public void AddAchieve(bool opened, Sprite sprite, string nam, string desc) {
+	public void AddAchieve(bool opened, Sprite sprite, string name, string desc) {
 		//spawn achievement 
 		GameObject achievement = Instantiate (achievePref);
 		achievement.transform.SetParent (groupParent.transform);
@@ -68,7 +68,7 @@ public class UIAchievements : MonoBehaviour {
 		Text txt_desc = achievement.transform.FindChild ("txt_desc").GetComponent<Text> ();
 		Image img = achievement.transform.FindChild ("img").GetComponent<Image> ();
 		//change texts
-		txt_name.text = nam;
+		txt_name.text = name;
 		txt_desc.text = desc;
 		//change image
 		img.overrideSprite = sprite;
