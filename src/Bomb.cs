@@ -24,8 +24,8 @@ public class Bomb : IWeapon
     }
 
     /// <summary>
-    /// Targets within half the radius get factor 1. Beyond that the factor falls to 0 at maxRadius:
-    /// radius 10 and distance 8 gives 0.4.
+    /// Targets within half the radius get factor 1. Beyond that the factor falls to 0 at maxRadius,
+    /// and stays 0 past it: radius 10 and distance 8 gives 0.4.
     /// </summary>
     private float GetDamageFactor(float distance, float maxRadius)
         {
@@ -36,7 +36,7 @@ public class Bomb : IWeapon
             {
                 factor = 1f;
             }
-            else
+            else if (distance < maxRadius)
             {
                 factor = (maxRadius - distance)/(maxRadius - minRadius);
             }

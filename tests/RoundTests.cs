@@ -80,15 +80,18 @@ public class RoundTests : Play
 
         Run("wait 5");
         Robot far = Bot(Team.Team_red), near = Bot(Team.Team_red, 1), mate = Bot(Team.Team_blue);
+        Robot outside = Bot(Team.Team_red, 2);
         Place(far, -40, -30);
         Place(near, -37, -45);
         Place(mate, -40, -42);
+        Place(outside, -62.8f, -45);
         far.gameObject.AddComponent<SphereCollider>();
         Run("tap btn_suicide");
 
         Assert.Equal(far.HitPoints - (int)(300 * 7 / 11f), far.hitPointsLeft);
         Assert.Equal(near.HitPoints - 300, near.hitPointsLeft);
         Assert.Equal(mate.HitPoints, mate.hitPointsLeft);
+        Assert.Equal(outside.HitPoints, outside.hitPointsLeft);
         Assert.False(player.gameObject.activeSelf);
         Assert.NotNull(GameObject.Find("CrashedModel(Clone)"));
         Assert.Contains("txt_respawnCd: Respawn in: ", Screen());
